@@ -58,7 +58,7 @@ public class SpawnItem : MonoBehaviour
                 // Fires on both select and deselect; either way a new draft replaces the current
                 // one.
                 Toggle.GetComponent<Toggle>().onValueChanged.AddListener(delegate (bool a) { spawn(j); });
-                Toggle.GetComponentInChildren<TMP_Text>().text = item.GetComponent<ItemData>().itemName;
+                Toggle.GetComponentInChildren<TMP_Text>(true).text = item.GetComponent<ItemData>().itemName;
                 // The parent's ToggleGroup keeps at most one toggle on.
                 Toggle.GetComponent<Toggle>().group = Toggle.transform.parent.GetComponent<ToggleGroup>();
                 amountToggles++;
