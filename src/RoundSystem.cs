@@ -126,9 +126,9 @@ public class RoundSystem : MonoBehaviour
                 // Drops any item still following the mouse, so it stays placed when the turn
                 // passes. placeItem does not advance the turn itself, so this advances it only
                 // once.
-                followMouse follower = FindObjectOfType<followMouse>();
-                if (follower)
-                    follower.placeItem();
+                foreach (followMouse follower in FindObjectsOfType<followMouse>())
+                    if (follower.allowFollow)
+                        follower.placeItem();
                 FindObjectOfType<SpawnItem>().SetDraftCanvasActive();
 
                 // If the VR turn times out, play wraps back to player 0 without a pick.
