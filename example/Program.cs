@@ -77,9 +77,10 @@ public static class Program
     // What a UI button does: calls the method on the object's component that has it, with a number or an object.
     static void Call(GameObject target, string method, string argument)
     {
-        MonoBehaviour component = target.GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null)
-            ?? throw new Exception(target.name + " has no method " + method);
-        var info = component.GetType().GetMethod(method);
+        var (component, info) = target.GetComponentsInChildren<MonoBehaviour>().Where(c => c.gameObject == target)
+            .Select(c => (c, c.GetType().GetMethod(method))).FirstOrDefault(found => found.Item2 != null);
+        if (info == null)
+            throw new Exception(target.name + " has no method " + method);
         object[] arguments = argument == null ? new object[0]
             : new[] { float.TryParse(argument, out float number) ? Convert.ChangeType(number, info.GetParameters()[0].ParameterType) : Find(argument) };
         info.Invoke(component, arguments);
