@@ -222,6 +222,7 @@ public class RoundSystem : MonoBehaviour
             FMOD.Studio.EventInstance EndGameCheers = FMODUnity.RuntimeManager.CreateInstance("event:/Objects/EndOfGameCheers");
             EndGameCheers.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject.transform));
             EndGameCheers.start();
+            EndGameCheers.release();
 
             // Stops Update, so the timer and turns halt.
             running = false;

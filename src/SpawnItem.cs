@@ -180,6 +180,7 @@ public class SpawnItem : MonoBehaviour
             FMOD.Studio.EventInstance Dissapear = FMODUnity.RuntimeManager.CreateInstance("event:/Objects/Object Appear");
             Dissapear.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(child.transform));
             Dissapear.start();
+            Dissapear.release();
 
 
             for (int i = 0; i < child.childCount; i++) {

@@ -29,4 +29,11 @@ public class soundengine : MonoBehaviour
         eventInstance.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(new Vector3(0, 0, 0)));
         eventInstance.start();
     }
+
+    // Stops and frees the event when the object goes, so it doesn't play on after a scene change.
+    void OnDestroy()
+    {
+        eventInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        eventInstance.release();
+    }
 }

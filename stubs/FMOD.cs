@@ -1,5 +1,5 @@
-// Stand-in for FMOD Studio and its Unity integration. There is no sound device here: starting an event
-// and setting a bus volume each print one line, so a run shows what would be heard.
+// Stand-in for FMOD Studio and its Unity integration. There is no sound device here: starting, stopping
+// and releasing an event and setting a bus volume each print one line, so a run shows what would be heard.
 using System;
 
 namespace FMOD
@@ -12,6 +12,8 @@ namespace FMOD
 
 namespace FMOD.Studio
 {
+    public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
+
     public struct Bus
     {
         internal string path;
@@ -24,6 +26,9 @@ namespace FMOD.Studio
         ATTRIBUTES_3D attributes;
         public void set3DAttributes(ATTRIBUTES_3D attributes) => this.attributes = attributes;
         public void start() => Console.WriteLine($"FMOD: {path} plays at {attributes.position}");
+        public void stop(STOP_MODE mode) => Console.WriteLine($"FMOD: {path} stops");
+        // A released event is freed once it has stopped.
+        public void release() => Console.WriteLine($"FMOD: {path} released");
     }
 }
 

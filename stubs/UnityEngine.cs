@@ -431,7 +431,11 @@ namespace UnityEngine
             o.destroyed = true;
             objects.Remove(o);
             foreach (Component c in o.components)
+            {
+                if (c.awoken)
+                    c.Send("OnDestroy");
                 c.destroyed = true;
+            }
         }
     }
 }

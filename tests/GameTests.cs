@@ -214,6 +214,9 @@ public class GameTests
         Assert.Single(Regex.Matches(output.ToString(), "event:/Atmo/Atmo"));
         Assert.Equal(2.5, GameObject.Find("Fan").transform.eulerAngles.y, 2);
         Assert.Equal(~(1 << 9), round.pcCamera.cullingMask);
+        GameObject.Destroy(GameObject.Find("Ambience"));
+        Run("wait 0.1");
+        Assert.Contains("event:/Atmo/Atmo stops" + Environment.NewLine + "FMOD: event:/Atmo/Atmo released", output.ToString());
 
         Run("start 3");
         Place(0, "580 300");
