@@ -50,10 +50,9 @@ public class SpawnItem : MonoBehaviour
         {
             if (item.GetComponent<ItemData>().itemCategory == currentCategory)
             {
-                int j = 0;
                 // j is a fresh copy for each matching item, so each listener keeps its own index.
                 // Capturing the shared i would give the final count instead.
-                j += i;
+                int j = i;
                 GameObject Toggle = Instantiate(TogglePrefab, ItemToggles.transform);
                 // Fires on both select and deselect; either way a new draft replaces the current
                 // one.
@@ -139,9 +138,9 @@ public class SpawnItem : MonoBehaviour
         if (currentItem.GetComponent<ItemData>().changeableMaterial)
         {
             // The colour is taken from the clicked swatch's Image.
-            Color colors = obj.GetComponent<Image>().color;
+            Color color = obj.GetComponent<Image>().color;
             var renderer = currentItem.GetComponent<MeshRenderer>();
-            renderer.materials[currentItem.GetComponent<ItemData>().mainMaterial].color = colors;
+            renderer.materials[currentItem.GetComponent<ItemData>().mainMaterial].color = color;
         }
     }
 
@@ -177,17 +176,17 @@ public class SpawnItem : MonoBehaviour
             child.gameObject.layer = LayerMask.NameToLayer("VrVisible");
 
 
-            FMOD.Studio.EventInstance Dissapear = FMODUnity.RuntimeManager.CreateInstance("event:/Objects/Object Appear");
-            Dissapear.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(child.transform));
-            Dissapear.start();
-            Dissapear.release();
+            FMOD.Studio.EventInstance ObjectAppear = FMODUnity.RuntimeManager.CreateInstance("event:/Objects/Object Appear");
+            ObjectAppear.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(child.transform));
+            ObjectAppear.start();
+            ObjectAppear.release();
 
 
             for (int i = 0; i < child.childCount; i++) {
                 child.GetChild(i).gameObject.layer = LayerMask.NameToLayer("VrVisible");
             }
 
-            GameObject Vfx = Instantiate(SpawnParticle, child);
+            Instantiate(SpawnParticle, child);
 
             // Turns physics on, so items lifted when placed fall and trigger their hit effect.
             if( child.GetComponent<Rigidbody>()) {
