@@ -39,17 +39,17 @@ public class followMouse : MonoBehaviour
             // Height is fixed before the cast, so only the cursor's x and z matter.
             PlaceAtPosition.y = 3.0f;
             // Casts down from 100 units higher to find the highest surface under the cursor.
-            Vector3 frontOfCenter = PlaceAtPosition + Vector3.up * 100;
-            transform.position = frontOfCenter + Vector3.up;
+            Vector3 castOrigin = PlaceAtPosition + Vector3.up * 100;
+            transform.position = castOrigin + Vector3.up;
 
             RaycastHit downwardsHit = new RaycastHit();
 
-            Vector3 objectDistancePiece = bounds().extents;
-            if (Physics.BoxCast(frontOfCenter, objectDistancePiece, Vector3.down, out downwardsHit, transform.rotation))
+            Vector3 halfExtents = bounds().extents;
+            if (Physics.BoxCast(castOrigin, halfExtents, Vector3.down, out downwardsHit, transform.rotation))
             {
                 // Rests the item on the hit surface. For a hit at y 0.5 and half-height 0.25, it
                 // sits at 0.75. Without a hit it stays at y 3.
-                PlaceAtPosition.y = downwardsHit.point.y + objectDistancePiece.y;
+                PlaceAtPosition.y = downwardsHit.point.y + halfExtents.y;
             }
 
             transform.position = PlaceAtPosition;
