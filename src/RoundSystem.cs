@@ -194,10 +194,10 @@ public class RoundSystem : MonoBehaviour
     /// </summary>
     public void changeTopic()
     {
-        System.Array A = System.Enum.GetValues(typeof(category));
+        System.Array categories = System.Enum.GetValues(typeof(category));
         // The integer Random.Range excludes its maximum, so every enum value can be drawn, repeats
         // included.
-        currentCategory = (category)Random.Range(0, A.Length);
+        currentCategory = (category)Random.Range(0, categories.Length);
         RoundCategoryText.text = currentCategory.ToString();
         roundNumber++;
         RoundNumberText.text = roundNumber.ToString();
