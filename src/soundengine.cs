@@ -22,7 +22,7 @@ public class soundengine : MonoBehaviour
     /// <summary>
     /// Waits StartDelay seconds, then starts the event once at the world origin.
     /// </summary>
-    System.Collections.IEnumerator SetAudioCycle()
+    IEnumerator SetAudioCycle()
     {
         yield return new WaitForSeconds(StartDelay);
         eventInstance = FMODUnity.RuntimeManager.CreateInstance(SoundEvent);
