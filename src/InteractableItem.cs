@@ -20,8 +20,8 @@ public class InteractableItem : VRTK_InteractableObject
         if (player == -1)
             return;
 
-        GameObject PARTICLE = Instantiate(Chooseparticle, transform);
-        PARTICLE.SetActive(true);
+        GameObject particle = Instantiate(Chooseparticle, transform);
+        particle.SetActive(true);
 
         if (room)
         {
